@@ -20,12 +20,13 @@ internal static class Play
     }
 
     /// <summary>
-    /// Builds the game with these levels instead of the files and waits for the first turn.
+    /// Builds the game with this level, followed by a copy so that a win shows, instead of the
+    /// files, and waits for the first turn.
     /// </summary>
-    public static void Game(params string[] levels)
+    public static void Game(string level)
     {
         Begin(1);
-        GameMaster.gameMaster.myLevels = levels.Select(l => new TextAsset(l)).ToList();
+        GameMaster.gameMaster.myLevels = new List<TextAsset> { new TextAsset(level), new TextAsset(level) };
         Wait(9);
     }
 
