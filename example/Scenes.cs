@@ -210,8 +210,9 @@ public static class Scenes
         chunk.rockObj = MakePart("Rock", chunk);
         chunk.lavaObj = MakePart("Lava", chunk);
         chunk.healthObj = MakePart("Gem", chunk);
-        chunk.healthObj.AddComponent<Chunk_Health>().totalHealth = 1;
-        chunk.healthObj.GetComponent<Chunk_Health>().myChunk = chunk;
+        var gemHealth = chunk.healthObj.AddComponent<Chunk_Health>();
+        gemHealth.myChunk = chunk;
+        gemHealth.totalHealth = 1;
 
         chunk.wizardObj = MakePart("Wizard", chunk);
         var wizardHealth = chunk.wizardObj.AddComponent<Chunk_Health>();
