@@ -20,8 +20,15 @@ public static class Scenes
         PlayerLoop.Run(0);
     }
 
+    // The level files are assets: read once, the same objects in every build of the game scene.
+    private static List<TextAsset> levels;
+
     public static void Register()
     {
+        levels = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Levels"), "*.txt")
+            .OrderBy(f => f)
+            .Select(f => new TextAsset(File.ReadAllText(f)) { name = Path.GetFileNameWithoutExtension(f) })
+            .ToList();
         PlayerLoop.RegisterScene(0, BuildTitle);
         PlayerLoop.RegisterScene(1, BuildGame);
         PlayerLoop.RegisterScene(2, () => BuildCutscene("Intro", 1));
@@ -104,13 +111,9 @@ public static class Scenes
     {
         PlayerLoop.viewMin = new Vector2(-2, -1);
         PlayerLoop.viewMax = new Vector2(20, 7);
-        List<TextAsset> levels = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Levels"), "*.txt")
-            .OrderBy(f => f)
-            .Select(f => new TextAsset(File.ReadAllText(f)) { name = Path.GetFileNameWithoutExtension(f) })
-            .ToList();
 
         var gameMaster = Make("GameMaster").AddComponent<GameMaster>();
-        gameMaster.myLevels = levels;
+        gameMaster.myLevels = new List<TextAsset>(levels);
         gameMaster.myFadeScreen = MakeFade("Fade");
         gameMaster.myFadeScreen_Dark = MakeFade("Dark");
         gameMaster.myAudioSourceController = MakeAudio(Make("Music"), true);
