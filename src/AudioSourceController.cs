@@ -96,9 +96,16 @@ public class AudioSourceController : MonoBehaviour
 
     private IEnumerator Transition()
     {
-        myAudioSource.volume = startVol;
+        if (myAudioSource)
+        {
+            myAudioSource.volume = startVol;
+        }
+        else if (myVideoPlayer)
+        {
+            myVideoPlayer.SetDirectAudioVolume(0, startVol);
+        }
 
-        float curVol = myAudioSource.volume;
+        float curVol = startVol;
         float counter = 0;
 
         while (curVol != targetVol)
@@ -109,7 +116,14 @@ public class AudioSourceController : MonoBehaviour
             // targetTime the fraction is 1 and curVol equals targetVol exactly, which ends the
             // loop.
             curVol = Mathf.Lerp(curVol, targetVol, counter / targetTime);
-            myAudioSource.volume = curVol;
+            if (myAudioSource)
+            {
+                myAudioSource.volume = curVol;
+            }
+            else if (myVideoPlayer)
+            {
+                myVideoPlayer.SetDirectAudioVolume(0, curVol);
+            }
 
             yield return null;
         }

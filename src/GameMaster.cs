@@ -130,9 +130,9 @@ public class GameMaster : MonoBehaviour
 
         currentLevel = PlayerPrefs.GetInt("CurrentLevel");
 
-        currentLevel = Mathf.Clamp(currentLevel, 0, myLevels.Count);
+        currentLevel = Mathf.Clamp(currentLevel, 0, myLevels.Count - 1);
 
-        Grid.grid.NewLevel(myLevels[PlayerPrefs.GetInt("CurrentLevel")]);
+        Grid.grid.NewLevel(myLevels[currentLevel]);
 
         if (GameReset != null)
         {

@@ -31,9 +31,7 @@ public class ScreenShake : MonoBehaviour
     {
         if (shakeDuration > 0)
         {
-            // Sets localPosition from a value taken from world position; the two agree only when
-            // the parent sits at the origin.
-            myTransform.localPosition = initialPosition + Random.insideUnitSphere * shakeMagnitude;
+            myTransform.position = initialPosition + Random.insideUnitSphere * shakeMagnitude;
 
             // dampingSpeed scales how fast the time runs out: at 2, a 1 s shake ends after 0.5 s.
             shakeDuration -= Time.deltaTime * dampingSpeed;

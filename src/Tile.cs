@@ -92,9 +92,8 @@ public class Tile : MonoBehaviour {
             c.DestroyChunk();
         }
 
-        // Both fields end up referencing the same new list; later code that adds to one changes
-        // the other.
-        myChunks = myTempChunks = new List<Chunk>();
+        myChunks = new List<Chunk>();
+        myTempChunks = new List<Chunk>();
     }
 
     public void DestroyTile() {
